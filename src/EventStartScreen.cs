@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class EventStartScreen : Screen
+{
+	public override void Init()
+	{
+        // The event queue is built before base.Init so the screens that follow can read it.
+        GameManager.Singleton.InitializeEventQueue();
+        base.Init();
+	}
+
+	public override void Continue()
+	{
+		// -1 appears to be passed as a sentinel fade value.
+		GameManager.Singleton.musicFader.FadeOut(-1f);
+
+		base.Continue();
+	}
+}

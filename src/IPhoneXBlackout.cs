@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IPhoneXBlackout : MonoBehaviour
+{
+	private void Awake()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class IPhoneXCamera : MonoBehaviour
+{
+	private void Awake()
+	{ 
+	}
+}
