@@ -109,10 +109,10 @@ public class BuyPackPopup : MonoBehaviour
 	private void BuyCallback(bool success, string message)
 	{
 		Debug.Log(message);
+		// Input is unblocked whatever the result, so play goes on after a failure too.
+		GameManager.Singleton.SetInputBlocked(false);
 		if (success)
 		{
-			// Input is unblocked here only on success.
-			GameManager.Singleton.SetInputBlocked(false);
 			tab.SetUpState(true);
 			postBuyTab.SetUpState(true);
 		}

@@ -15,6 +15,20 @@ public class GameManagerRTL : MonoBehaviour
         instance = this;
     }
 
+    void Start()
+    {
+        Localizer.Singleton.OnLanguageChanged += UpdateLanguage;
+        UpdateLanguage();
+    }
+
+    // Arabic and other right-to-left languages are told apart by the script of their own name.
+    void UpdateLanguage()
+    {
+        isEnglish = !RTL.Utils.UPersianUtils.IsRtl(Localizer.Singleton.GetString("LanguageName"));
+        if (OnLanguageChanged != null)
+            OnLanguageChanged();
+    }
+
     public delegate void LanguageAction();
     public static event LanguageAction OnLanguageChanged;
 

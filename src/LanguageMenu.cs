@@ -17,10 +17,13 @@ public class LanguageMenu : MonoBehaviour
 		foreach (var language in languages)
 		{
 			var l = Instantiate(languageButton);
+			l.transform.SetParent(listContainer, false);
+			int index = System.Array.IndexOf(languages, language);
 			l.GetComponentInChildren<Text>().text = language;
 			l.GetComponentInChildren<Button>().onClick
 				.AddListener(() =>
 				{
+					Localizer.Singleton.SelectLanguage(index);
 				});
 		}
     }

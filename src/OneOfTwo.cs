@@ -54,7 +54,6 @@ public class OneOfTwo : Event {
             instructions = eventData["AllSameTeam"].AsString;
             targetInstructions.text = string.Empty;
             targets.text = eventData["AllSameTeamTarget"].AsString;
-            return;
         }
         base.UpdateText();
 	}
