@@ -76,10 +76,10 @@ public static class Build
 	}
 
 	/// <summary>Wires a button to a public method of target as a scene file does (a persistent listener), so that a
-	/// prefab's clone calls its own clone of target: Instantiate does not copy runtime listeners.</summary>
+	/// prefab's clone calls its own clone of target.</summary>
 	public static void Wire(Button button, Component target, string method)
 	{
-		Add<PersistentCall>(button.gameObject, "target", target, "method", method);
+		button.onClick.AddPersistentListener(target, method);
 	}
 
 	/// <summary>Sets a field by name on target's type or a base type, private ones included.</summary>
@@ -114,19 +114,5 @@ public class AnimatorDefaults : MonoBehaviour
 	void Awake()
 	{
 		GetComponent<Animator>().SetBool("In", startIn);
-	}
-}
-
-/// <summary>The stand-in for a listener serialized in a scene or prefab (see Build.Wire): added to the Button's
-/// onClick when the object starts.</summary>
-public class PersistentCall : MonoBehaviour
-{
-	public Component target;
-	public string method;
-
-	void Start()
-	{
-		var call = (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, method);
-		GetComponent<Button>().onClick.AddListener(call);
 	}
 }

@@ -11,8 +11,7 @@ public class LanguageButton : MonoBehaviour {
     private Material selectedMaterial;
     [SerializeField]
     private Material unselectedMaterial;
-    [SerializeField]
-    private int index;
+    public int index;
 
     private void Start() {
         graphic = GetComponent<MaskableGraphic>();

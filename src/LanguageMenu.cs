@@ -19,6 +19,7 @@ public class LanguageMenu : MonoBehaviour
 			var l = Instantiate(languageButton);
 			l.transform.SetParent(listContainer, false);
 			int index = System.Array.IndexOf(languages, language);
+			l.GetComponentInChildren<LanguageButton>().index = index;
 			l.GetComponentInChildren<Text>().text = language;
 			l.GetComponentInChildren<Button>().onClick
 				.AddListener(() =>

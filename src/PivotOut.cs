@@ -64,6 +64,6 @@ public class PivotOut : MonoBehaviour {
             new Vector2(rTransform.pivot.x, progress);
 
         // After SetActive(false), Update no longer runs, so only SetIn can wake the panel again.
-        gameObject.SetActive(isIn || !Mathf.Approximately(progress, inPosition));
+        gameObject.SetActive(isIn || !Mathf.Approximately(progress, outPosition));
     }
 }
