@@ -276,6 +276,9 @@ public class Driver
 		var anim = t.GetComponent<Animator>();
 		if (anim != null && anim.IsParameterSet("In") && !anim.GetBool("In"))
 			return;
+		// Moved far to the side (as VoteScreen hides the list from a defector): off screen.
+		if (Mathf.Abs(t.localPosition.x) >= 5000)
+			return;
 		Transform handle;
 		if (closed.TryGetValue(t, out handle))
 		{
@@ -288,10 +291,40 @@ public class Driver
 			Walk(t.GetChild(i), veiled, except, closed, list);
 	}
 
-	/// <summary>The texts on screen now.</summary>
+	/// <summary>What an element shows: its text, marked " (faded)" on a menu entry the code has faded out (banned or
+	/// not owned).</summary>
+	static string Shown(Transform t)
+	{
+		string s = TextOf(t);
+		var entry = t.parent != null ? t.parent.GetComponent<SetMenuButton>() : null;
+		var image = entry != null ? entry.GetComponent<Image>() : null;
+		if (!string.IsNullOrEmpty(s) && image != null && image.color.a < 1)
+			s += " (faded)";
+		// What a picture or a highlight would tell: a text drawn in the selected material, the sprite an image shows,
+		// the side a faction logo turns to.
+		var gm = GameManager.Singleton;
+		var text = t.GetComponent<Text>();
+		if (!string.IsNullOrEmpty(s) && text != null && gm != null && text.material != null && text.material == gm.selectedTextMaterial)
+			s += " (selected)";
+		var picture = t.GetComponent<Image>();
+		if (string.IsNullOrEmpty(s) && picture != null && picture.sprite != null)
+			s = "(" + picture.sprite.name + ")";
+		var anim = t.GetComponent<Animator>();
+		if (anim != null && anim.IsParameterSet("IsRed"))
+			s += anim.GetBool("IsRed") ? "(Red)" : "(Blue)";
+		return s;
+	}
+
+	/// <summary>The texts on screen now (as the elements hold them, without the printed " (faded)").</summary>
 	public List<string> Texts()
 	{
-		return OnScreen().Select(TextOf).Where(s => !string.IsNullOrEmpty(s)).Select(s => s.Replace("\n", " / ")).ToList();
+		return Lines(TextOf);
+	}
+
+	/// <summary>The texts on screen, each read by text, one line each.</summary>
+	List<string> Lines(Func<Transform, string> text)
+	{
+		return OnScreen().Select(text).Where(s => !string.IsNullOrEmpty(s)).Select(s => s.Replace("\n", " / ")).ToList();
 	}
 
 	/// <summary>The pull tabs that are open and on screen (or whose handle is).</summary>
@@ -314,7 +347,7 @@ public class Driver
 		sb.Append("screen: " + ScreenName + "\n");
 		if (label == "")
 		{
-			foreach (var s in Texts())
+			foreach (var s in Lines(Shown))
 				sb.Append("  " + s + "\n");
 			foreach (var p in OpenPopups())
 				sb.Append("popup: " + p + "\n");
@@ -329,7 +362,7 @@ public class Driver
 			sb.Append(Clean(f.name) + ":\n");
 			foreach (var t in shown.Where(t => Under(t, f)))
 			{
-				string s = TextOf(t);
+				string s = Shown(t);
 				if (!string.IsNullOrEmpty(s))
 					sb.Append("  " + s.Replace("\n", " / ") + "\n");
 			}
@@ -344,7 +377,7 @@ public class Driver
 		if (screen != null && screen != lastScreen)
 			log.Append("screen: " + screen + "\n");
 		lastScreen = screen;
-		var texts = Texts();
+		var texts = Lines(Shown);
 		var old = new List<string>(lastTexts);
 		foreach (var s in texts)
 			if (!old.Remove(s))

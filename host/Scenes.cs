@@ -24,7 +24,7 @@ public static partial class Scenes
 		Build.Add<UITransition>(logo, "defaultIn", true);
 		Build.Image("StudioLogo", logo.transform);
 		var title = Trans("Title", canvas.transform);
-		Build.Text("TitleText", title.transform, "Agents and Moles");
+		Build.Text("TitleText", title.transform, "Pass and Play");
 		var loading = Build.Obj("Loading", canvas.transform);
 		Build.Text("Text", loading.transform);
 		Build.Add<LoadingText>(loading, "message", "Loading", "animTime", 0.3f);
@@ -78,10 +78,11 @@ public static partial class Scenes
 		info.GetComponent<Screen>().nextScreen = GameFlow.Build(gm, start);
 
 		gmObj.SetActive(true);
+		// Before the canvas: its Start sets isEnglish, which PositionInArabic reads in its own Start.
+		Build.Obj("GameManagerRTL").AddComponent<GameManagerRTL>();
 		canvas.SetActive(true);
 		Build.Obj("Purchaser").AddComponent<Purchaser>();
 		Build.Obj("AnalyticsManager").AddComponent<AnalyticsManager>();
-		Build.Obj("GameManagerRTL").AddComponent<GameManagerRTL>();
 		gm.enabled = true;
 	}
 
@@ -105,9 +106,9 @@ public static partial class Scenes
 		Build.Set(gm, "scanChargeTime", 3f);
 		Build.Set(gm, "scanChargeTimeVariance", 0.5f);
 		gm.screenTransitionDelay = 0;
-		gm.humanDnaSprite = Sprite("HumanDna");
-		gm.virusDnaSprite = Sprite("VirusDna");
-		gm.neutralDnaSprite = Sprite("NeutralDna");
+		gm.humanDnaSprite = Sprite("Blue");
+		gm.virusDnaSprite = Sprite("Red");
+		gm.neutralDnaSprite = Sprite("Neutral");
 		gm.humanColor = new Color(0.2f, 0.5f, 1f);
 		gm.infectedColor = new Color(0.9f, 0.2f, 0.2f);
 		gm.unselectedButtonMaterial = unselectedMat;
@@ -244,10 +245,12 @@ public static partial class Scenes
 		return new AudioClip { name = name, length = 1 };
 	}
 
+	/// <summary>A Text the code fills; its FontSetter swaps the font with the language.</summary>
 	static Text T(string name, Transform parent, string text = "")
 	{
 		var t = Build.Text(name, parent, text);
 		t.font = bodyFonts[0];
+		t.gameObject.AddComponent<FontSetter>();
 		return t;
 	}
 
@@ -263,6 +266,7 @@ public static partial class Scenes
 	{
 		var t = Build.Obj(name, parent).AddComponent<TextMeshProUGUI>();
 		t.font = tmpBodyFonts[0];
+		t.gameObject.AddComponent<FontSetter>();
 		return t;
 	}
 
@@ -271,7 +275,11 @@ public static partial class Scenes
 	{
 		var b = Build.Button(name, P(parent), text, key);
 		if (b.transform.childCount > 0)
-			b.transform.GetChild(0).GetComponent<Text>().font = bodyFonts[0];
+		{
+			var label = b.transform.GetChild(0).gameObject;
+			label.GetComponent<Text>().font = bodyFonts[0];
+			label.AddComponent<FontSetter>();
+		}
 		if (click != null)
 			b.onClick.AddListener(click);
 		return b;

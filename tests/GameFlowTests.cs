@@ -15,6 +15,7 @@ public class GameFlowTests
 	static readonly string[] Seven = { "Anna", "Bert", "Carla", "Dario", "Elin", "Fay", "Gus" };
 	static readonly string[] Five = Seven.Take(5).ToArray();
 	Driver d;
+	string dir;
 	static GameManager Gm => GameManager.Singleton;
 	static Player[] Players => Gm.GetPlayers();
 	static Player P(string name) => Players.First(p => p.playerName == name);
@@ -25,7 +26,8 @@ public class GameFlowTests
 	/// <summary>A fresh host on its own data folder: the given lines, then the names typed and continued.</summary>
 	string Begin(string[] names, int seed = 1, params string[] before)
 	{
-		d = new Driver(seed, Path.Combine(Path.GetTempPath(), "gameflow-" + Guid.NewGuid()));
+		dir = Path.Combine(Path.GetTempPath(), "gameflow-" + Guid.NewGuid());
+		d = new Driver(seed, dir);
 		foreach (var line in before.Concat(names.Select(n => "type " + n)))
 			d.Do(line);
 		return d.Do("next");
@@ -339,6 +341,9 @@ public class GameFlowTests
 		d.Do("hold Hold to restart 2");
 		Assert.Equal("EditableStartScreen", d.ScreenName);
 		Assert.Equal(Five.Select(n => "[" + n + "]"), Texts().Where(t => t.StartsWith("[") && t != "[]"));
+		// The count was written to the save file: a new start reads it back.
+		d = new Driver(1, dir);
+		Assert.Equal(1, SaveData.Singleton.stats.gamesPlayed);
 	}
 
 	[Fact]

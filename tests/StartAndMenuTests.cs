@@ -93,11 +93,12 @@ public class StartAndMenuTests : IDisposable
 		d.Do("tap " + S("Overview"));
 		var open = d.Do("tap Events");
 		Assert.Contains("popup: EventMenu", open);
-		Assert.Contains("+ " + S("EventName-Ambassador"), open);
+		Assert.Contains("+ " + S("EventName-Ambassador") + " (faded)", open);
+		Assert.Contains("+ " + S("EventName-Confirm") + "\n", open);
 		Assert.Contains(S("BuyTabDescription"), d.Texts());
 		Assert.Contains("+ " + TextUtils.ReplacePlaceholders(S("EventDescription-Brig"), true), d.Do("tap Brig"));
 		Assert.Contains("no \"Ban\"", d.Do("show Ban"));
-		d.Do("tap " + S("EventSetName-Starter"));
+		Assert.Contains("+ " + S("EventName-Confirm") + " (faded)", d.Do("tap " + S("EventSetName-Starter")));
 		Assert.False(GM.IsEventEnabled("Confirm"));
 		Assert.True(GM.IsEventEnabled("Brig"));
 		d.Do("tap " + S("EventSetName-All"));
@@ -147,10 +148,19 @@ public class StartAndMenuTests : IDisposable
 		Assert.NotEqual("Players", S("Players"));
 		var label = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "Title");
 		Assert.Equal("Arabic", label.font.name);
+		AllFontsAre("Arabic");
 		Assert.Equal(1, SaveData.Singleton.config.languageSetting);
 		d.Do("tap LanguageButton 1");
 		Assert.Equal("Players", label.text);
 		Assert.Equal("English", label.font.name);
+		AllFontsAre("English");
+	}
+
+	/// <summary>Every text of the scene, labels by key and texts the code fills alike, uses the language's font.</summary>
+	static void AllFontsAre(string language)
+	{
+		Assert.All(UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => Assert.EndsWith(language, t.font.name));
+		Assert.All(UnityEngine.Object.FindObjectsOfType<TMPro.TextMeshProUGUI>(), t => Assert.EndsWith(language, t.font.name));
 	}
 
 	[Fact]
@@ -164,6 +174,12 @@ public class StartAndMenuTests : IDisposable
 		string shaped = ArabicFixer.Fix("اللغة", true, true);
 		Assert.NotEqual("اللغة", shaped);
 		Assert.Contains(shaped, d.Texts());
+		// Started in Arabic: the player tag takes its Arabic position, the event menu's description aligns right.
+		Start();
+		Assert.False(GameManagerRTL.instance.isEnglish);
+		Assert.Equal(new Vector3(-300, 0, 0), GM.playerTag.transform.localPosition);
+		var description = GM.eventTab.transform.Find("EventMenu/SelectedEventDescription").GetComponent<UnityEngine.UI.Text>();
+		Assert.Equal(TextAnchor.UpperRight, description.alignment);
 	}
 
 	void OpenBuyPopup(Driver d)
@@ -183,6 +199,8 @@ public class StartAndMenuTests : IDisposable
 		Assert.False(GM.inputBlocker.activeSelf);
 		Assert.False(GM.HasBoughtPack("Pack01"));
 		Assert.Contains("popup closed: ErrorPopup", d.Do("tap Close 2"));
+		// Restore is offered on iPhone and in the Windows editor only; this desktop player hides it, so the test calls it.
+		Assert.Contains("no \"Restore\"", d.Do("show Restore"));
 		UnityEngine.Object.FindObjectOfType<BuyPackPopup>().RestorePurchases();
 		Assert.Contains("popup: NothingRestoredPopup", d.Do("wait 0.1"));
 		Assert.False(GM.inputBlocker.activeSelf);
@@ -242,12 +260,18 @@ public class StartAndMenuTests : IDisposable
 		Assert.Contains("url: https://www.game-studio.example/feedback", d.Do("tap " + S("Feedback")));
 		Assert.Contains("url: https://www.game.example\n", d.Do("tap www.game.example"));
 		Assert.True(SaveData.Singleton.stats.loopShown);
+		Assert.Contains("popup closed: LoopPopup", d.Do("tap Close"));
 		// After a finished game, the fourth: the review popup.
 		SaveData.Singleton.stats.gamesPlayed = 2;
 		GM.completedGameRestartFlag = true;
 		GM.OpenScreen(GM.initialScreen);
 		Assert.Contains("popup: ReviewPopup", d.Do("wait 0.1"));
 		Assert.Contains("popup closed: ReviewPopup", d.Do("tap Dismiss"));
+		Assert.True(SaveData.Singleton.stats.reviewDismissed);
+		// The review dismissed, a finished game brings the buy or the loop popup instead.
+		GM.completedGameRestartFlag = true;
+		GM.OpenScreen(GM.initialScreen);
+		Assert.Matches("popup: (BuyPopup|LoopPopup)", d.Do("wait 0.1"));
 		Start();
 		Assert.True(SaveData.Singleton.stats.reviewDismissed);
 	}
