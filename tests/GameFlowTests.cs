@@ -291,6 +291,9 @@ public class GameFlowTests
 		Assert.Same(defector, Gm.voteKilledPlayer);
 		Assert.Contains(defector.playerName, Texts());
 		Assert.DoesNotContain("Continue", Texts());
+		// The continue banner slid out (PivotOut) and is off until the reveals are done.
+		var banner = Gm.activeScreen.transform.Find("ContinueBanner").gameObject;
+		Assert.False(banner.activeSelf);
 		reveal = reveal.Substring(reveal.IndexOf("screen: PlayerResultScreen")) + d.Do("wait 8");
 		// Shown Red first (the side dealt), then flipped by the status that changed the side; a Blue voted out: Red wins.
 		Assert.Matches("worked for\n(.|\n)*and then\n\\+ DEFECTED TO BLUE\n(.|\n)*Red wins!\n(.|\n)*Continue\n", reveal);
@@ -298,6 +301,7 @@ public class GameFlowTests
 		Assert.False(logo.GetBool("IsRed"));
 		Assert.True(logo.GetBool("PlayerKilled"));
 		Assert.Equal(2, Texts().Count(t => t == "Continue"));
+		Assert.True(banner.activeSelf);
 		PlayTo("EndScreen");
 	}
 

@@ -149,6 +149,9 @@ public class StartAndMenuTests : IDisposable
 		var label = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "Title");
 		Assert.Equal("Arabic", label.font.name);
 		AllFontsAre("Arabic");
+		// Each language button knows its own language: only the chosen one is drawn selected.
+		Assert.Equal(new[] { "Unselected", "Selected" }, UnityEngine.Object.FindObjectsOfType<LanguageButton>()
+			.Select(b => b.GetComponent<UnityEngine.UI.Image>().material.name));
 		Assert.Equal(1, SaveData.Singleton.config.languageSetting);
 		d.Do("tap LanguageButton 1");
 		Assert.Equal("Players", label.text);
