@@ -40,7 +40,7 @@ public static class EventCards
 
 	static Text T(Transform parent, string name, string text = "")
 	{
-		return B.Text(name, parent, text);
+		return Scenes.T(name, parent, text);
 	}
 
 	static GameObject Card(string id)

@@ -316,9 +316,7 @@ public static class GameFlow
 
 	static Text T(string name, Transform parent, string text = null, Font font = null)
 	{
-		var t = B.Text(name, parent, text ?? "");
-		t.font = font ?? body;
-		return t;
+		return Scenes.T(name, parent, text, font);
 	}
 
 	/// <summary>A label from the Strings files (TextSetter; its FontSetter swaps the font with the language).</summary>

@@ -245,11 +245,12 @@ public static partial class Scenes
 		return new AudioClip { name = name, length = 1 };
 	}
 
-	/// <summary>A Text the code fills; its FontSetter swaps the font with the language.</summary>
-	static Text T(string name, Transform parent, string text = "")
+	/// <summary>A Text the code fills, in the body font unless another is given; its FontSetter swaps the font with the
+	/// language. The game screens and cards use it too.</summary>
+	internal static Text T(string name, Transform parent, string text = "", Font font = null)
 	{
-		var t = Build.Text(name, parent, text);
-		t.font = bodyFonts[0];
+		var t = Build.Text(name, parent, text ?? "");
+		t.font = font ?? bodyFonts[0];
 		t.gameObject.AddComponent<FontSetter>();
 		return t;
 	}

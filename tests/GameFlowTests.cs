@@ -381,6 +381,8 @@ public class GameFlowTests
 		Assert.Equal(TextAnchor.MiddleRight, description.alignment);
 		Assert.True(RTL.Utils.UPersianUtils.IsRtl(description.BaseText));
 		Assert.Equal(RTL.Utils.UPersianUtils.RtlFix(description.BaseText), description.text);
+		PlayTo(Gm.activePlayer.GetLastEvent().ID);
+		Assert.All(Gm.activeScreen.GetComponentsInChildren<Text>(), t => Assert.EndsWith("Arabic", t.font.name));
 		PlayTo("EventWaitingScreen");
 		var scanner = Gm.activeScreen.transform.Find("Scanner");
 		Assert.Equal("Scanner-Arabic", scanner.GetComponent<MeshRenderer>().material.mainTexture.name);
