@@ -14,9 +14,8 @@ public static class GameFlow
 	/// returns the RoleGuardScreen (the screen after StartInfoScreen).</summary>
 	public static GameObject Build(GameManager gm, GameObject startScreen)
 	{
-		var loc = Localizer.Singleton;
-		body = loc != null && loc.bodyFonts.Length > 0 ? loc.bodyFonts[0] : null;
-		header = loc != null && loc.headerFonts.Length > 0 ? loc.headerFonts[0] : null;
+		body = Scenes.bodyFonts[0];
+		header = Scenes.headerFonts[0];
 		var result = PlayerResult(End(startScreen));
 		gm.playerResultsScreen = result;
 		var voteGuard = Guard<VoteGuardScreen>("VoteGuardScreen", "Time to vote in secret.", "حان وقت التصويت السري.");
@@ -322,9 +321,7 @@ public static class GameFlow
 	/// <summary>A label from the Strings files (TextSetter; its FontSetter swaps the font with the language).</summary>
 	static Text L(string name, Transform parent, string key, Font font = null)
 	{
-		var t = B.Label(name, parent, key);
-		t.font = font ?? body;
-		return t;
+		return Scenes.L(name, parent, key, font);
 	}
 
 	/// <summary>A label with its own English and Arabic text (BilingualSystem shapes the Arabic and aligns it right).</summary>

@@ -197,7 +197,7 @@ public static partial class Scenes
 
 	// ---- helpers ---------------------------------------------------------------------------------------
 
-	static Font[] headerFonts, bodyFonts;
+	internal static Font[] headerFonts, bodyFonts;
 	static TMP_FontAsset[] tmpHeaderFonts, tmpBodyFonts;
 	static Material selectedMat, unselectedMat;
 
@@ -256,10 +256,10 @@ public static partial class Scenes
 	}
 
 	/// <summary>A Text filled from the Strings files by key.</summary>
-	static Text L(string name, Transform parent, string key)
+	internal static Text L(string name, Transform parent, string key, Font font = null)
 	{
 		var t = Build.Label(name, parent, key);
-		t.font = bodyFonts[0];
+		t.font = font ?? bodyFonts[0];
 		return t;
 	}
 
