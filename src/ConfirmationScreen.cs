@@ -49,6 +49,7 @@ public class ConfirmationScreen : Screen
 		// players would give a negative index.
 		kgbNumber.sprite = kgbNumberSprites[players.Length - 3];
 		opCount = 0;
+		GameManager.Singleton.eventRounds = 1;
 		isIn = false;
 	}
 

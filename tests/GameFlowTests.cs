@@ -100,6 +100,18 @@ public class GameFlowTests
 	}
 
 	[Fact]
+	public void ANewGamePlaysOneCardRoundUntilCardRoundsIsTappedAgain()
+	{
+		Begin(Five);
+		d.Do("tap Card rounds");
+		PlayTo("EndScreen", VoteOutARed);
+		PlayTo("EditableStartScreen");
+		d.Do("next");
+		PlayTo("EventDescriptionScreen");
+		Assert.Equal(4, Gm.PlayersLeftInQueue());
+	}
+
+	[Fact]
 	public void Job4_EachPlayerSeesTheirSideAndTheOtherRedsBehindAGuard()
 	{
 		Begin(Five);

@@ -122,6 +122,23 @@ public class StartAndMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void AFreeBalancedGameDealsOnlyRolesTheRolesMenuShowsOwned()
+	{
+		var d = Start();
+		d.Do("tap " + S("Overview"));
+		d.Do("tap Roles");
+		d.Do("tap Balanced");
+		var menu = d.Do("show RolesMenu");
+		d.Do("tap Roles");
+		Names(d, "Anna", "Bert", "Carla", "Dan", "Eve", "Finn", "Gus");
+		d.Do("next");
+		d.Do("next");
+		var special = GM.GetPlayers().Select(GM.GetPlayerRoleData).Where(r => !r["Basic"].AsBool).ToList();
+		Assert.NotEmpty(special);
+		Assert.All(special, r => Assert.Contains("  " + r["Name"].AsString + "\n", menu));
+	}
+
+	[Fact]
 	public void RoleModeOffDealsBasicRolesAndHidesTheRolesReference()
 	{
 		var d = Start();
@@ -211,13 +228,18 @@ public class StartAndMenuTests : IDisposable
 	}
 
 	[Fact]
-	public void ABoughtPackUnlocksNinePlayersAndBansAndIsCached()
+	public void ABoughtPackUnlocksWhatItsPopupNamesAndIsCached()
 	{
 		var d = Start();
 		d.Do("tap " + S("Overview"));
 		OpenBuyPopup(d);
+		// The popup names what the pack gives: its event cards, the player cap, and role bans in Custom mode.
+		Assert.Contains(S("BuyTabDescription"), d.Texts());
+		Assert.Contains(GM.eventSets["Pack01"].Count + " more event cards, games of up to " + Globals.MAX_PLAYERS + " players", S("BuyTabDescription"));
 		UnityPurchasing.ApproveNextPurchaseForTest();
-		Assert.Contains("popup: PostBuyPopup", d.Do("tap Buy"));
+		var bought = d.Do("tap Buy");
+		Assert.Contains("popup: PostBuyPopup", bought);
+		Assert.Contains("+ " + S("PostBuyText"), bought);
 		Assert.True(GM.HasBoughtPack("Pack01"));
 		Assert.Contains(SaveData.Singleton.productCache.cachedProducts, p => p.ID == "Pack01");
 		Names(d, "Hal", "Ivy");
@@ -230,6 +252,12 @@ public class StartAndMenuTests : IDisposable
 		Assert.Contains(S("EventEnable"), d.Texts());
 		Assert.Contains("+ " + S("EventDisable"), d.Do("tap Ban"));
 		Assert.True(GM.IsEventEnabled("Swap"));
+		d.Do("tap Events");
+		d.Do("tap Roles");
+		d.Do("tap Custom");
+		d.Do("tap " + S("RoleName-LyingBlue"));
+		d.Do("tap BanRole");
+		Assert.False(GM.IsRoleEnabled("LyingBlue"));
 		d = Start();
 		Assert.True(GM.HasBoughtPack("Pack01"));
 	}
