@@ -1,6 +1,7 @@
 // The host's scene-building helpers: objects, texts and buttons made in code, as a scene file would hold them.
 using System;
 using System.Reflection;
+using RTL.Components;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,10 +43,11 @@ public static class Build
 		return t;
 	}
 
-	/// <summary>A Text filled from the Strings files by its key (TextSetter).</summary>
+	/// <summary>A right-to-left text (HybridRtlText, shaped when it holds Arabic) filled from the Strings files by its key
+	/// (TextSetter).</summary>
 	public static Text Label(string name, Transform parent, string key)
 	{
-		var t = Text(name, parent);
+		var t = Obj(name, parent).AddComponent<HybridRtlText>();
 		t.gameObject.AddComponent<TextSetter>().stringTag = key;
 		return t;
 	}

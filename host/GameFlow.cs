@@ -112,6 +112,7 @@ public static class GameFlow
 		var image = B.Image("Image", go.transform);
 		var description = B.Obj("Description", go.transform).AddComponent<HybridRtlText>();
 		description.font = body;
+		description.gameObject.AddComponent<FontSetter>();
 		B.Add<ArabicAlignment>(description.gameObject, "textAlignment", TextAnchor.MiddleRight);
 		B.Add<EventDescriptionScreen>(go, "hasPlayerTag", true, "hasEventHeading", true, "isShared", true,
 			"eventDescription", description, "eventImage", image);
@@ -126,8 +127,7 @@ public static class GameFlow
 		B.Add<AudioFader>(go, "defaultFadeTime", 0.5f);
 		var clock = B.Image("Clock", go.transform);
 		B.Add<ClockArm>(B.Image("Arm", clock.transform).gameObject, "tickTime", 1f, "tickAngle", -30f);
-		var waiting = T("Waiting", go.transform);
-		B.Add<LoadingText>(waiting.gameObject, "message", "Next card", "animTime", 0.5f);
+		Bi("Waiting", go.transform, "Next card.", "البطاقة التالية.");
 		var scanner = B.Obj("Scanner", go.transform);
 		var mesh = scanner.AddComponent<MeshRenderer>();
 		B.Add<BilingualTexture>(scanner, "englishSprite", Tex("Scanner-English"), "arabicSprite", Tex("Scanner-Arabic"), "screenMesh", mesh);

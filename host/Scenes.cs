@@ -171,6 +171,11 @@ public static partial class Scenes
 		var ops = Btn("Operations", go.transform, null);
 		var opsText = T("OperationsText", ops.transform);
 		var mode = Build.Image("OperationsMode", ops.transform);
+		var checkSprites = Sprites("Check", 2);
+		var modeSprites = Sprites("Rounds", 3);
+		// As the scene file holds them: roles on (GameManager.rolesEnabled starts true), one card round.
+		check.sprite = checkSprites[1];
+		mode.sprite = modeSprites[0];
 		var snippet = Build.Obj("Explanation", go.transform);
 		var anim = Build.Animator(snippet);
 		var explanation = T("ExplanationText", snippet.transform);
@@ -179,7 +184,7 @@ public static partial class Scenes
 		var screen = Build.Add<ConfirmationScreen>(go, "hasEventHeading", true, "isShared", true, "nextScreen", next,
 			"infoText", info, "explanationText", explanation, "roles", rolesText, "operations", opsText,
 			"kgbNumber", kgbNumber, "roleCheckMark", check, "operationsMode", mode,
-			"kgbNumberSprites", Sprites("Agents", 10), "roleCheckMarkSprites", Sprites("Check", 2), "operationsModeSprites", Sprites("Rounds", 3),
+			"kgbNumberSprites", Sprites("Agents", 10), "roleCheckMarkSprites", checkSprites, "operationsModeSprites", modeSprites,
 			"explanationSnippet", anim, "fullScreenButton", full.gameObject);
 		Build.Wire(kgb, screen, "KGBButton");
 		Build.Wire(full, screen, "KGBButton");

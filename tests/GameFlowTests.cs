@@ -23,14 +23,16 @@ public class GameFlowTests
 	/// <summary>The screen's time left as its timer shows it.</summary>
 	static string Clock() => TimeSpan.FromSeconds(Math.Floor(Gm.GetScreenTimeRemaining())).ToString(@"mm\:ss");
 
-	/// <summary>A fresh host on its own data folder: the given lines, then the names typed and continued.</summary>
+	/// <summary>A fresh host on its own data folder: the given lines, then the names typed and continued; returns what
+	/// they printed.</summary>
 	string Begin(string[] names, int seed = 1, params string[] before)
 	{
 		dir = Path.Combine(Path.GetTempPath(), "gameflow-" + Guid.NewGuid());
 		d = new Driver(seed, dir);
+		var log = new StringBuilder();
 		foreach (var line in before.Concat(names.Select(n => "type " + n)))
-			d.Do(line);
-		return d.Do("next");
+			log.Append(d.Do(line));
+		return log.Append(d.Do("next")).ToString();
 	}
 
 	/// <summary>Starts games with seeds 1, 2, ... until, at the named screen, the cards dealt are what the test needs;
@@ -86,8 +88,9 @@ public class GameFlowTests
 	[Fact]
 	public void Job3_DealsSidesFromTheTeamConfigRolesByModeAndRounds()
 	{
-		Begin(Seven, 1, "tap Roles", "tap Custom");
-		d.Do("tap Card rounds");
+		// The setup shows roles on and one card round until tapped.
+		Assert.Contains("+ (Check1)\n+ Card rounds\n+ (Rounds0)", Begin(Seven, 1, "tap Roles", "tap Custom"));
+		Assert.Contains("+ (Rounds1)", d.Do("tap Card rounds"));
 		Assert.Contains("3 Red spies hide among you. Pass the phone around: each of you sees your secret side in private.", d.Do("next"));
 		Assert.Equal(3, Gm.GetInfectedCount());
 		// Custom: every role not disabled is dealt first, in file order, to each side.
@@ -382,7 +385,10 @@ public class GameFlowTests
 	[Fact]
 	public void Job15_InArabicTheScreensShapeAlignAndMoveTheirTextsAndSwapTextures()
 	{
-		Begin(Five, 1, "tap Pause", "tap العربية", "tap Pause");
+		var start = Begin(Five, 1, "tap Pause", "tap العربية", "show", "tap Pause", "tap EventsHandle", "show EventMenu", "tap EventsHandle");
+		// The labels from the Strings files shape themselves: the start screen's, the pause menu's and the event menu's.
+		foreach (var key in new[] { "Players", "Pause", "PresetTitle" })
+			Assert.Contains("  " + ArabicSupport.ArabicFixer.Fix(Localizer.Singleton.GetString(key), true, false) + "\n", start);
 		PlayTo("RoleGuardScreen");
 		var pass = Gm.activeScreen.transform.Find("PassTo");
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix("مرروا الهاتف إلى", true, true), pass.GetComponent<Text>().text);
@@ -393,9 +399,11 @@ public class GameFlowTests
 		Assert.Equal(TextAnchor.MiddleRight, description.alignment);
 		Assert.True(RTL.Utils.UPersianUtils.IsRtl(description.BaseText));
 		Assert.Equal(RTL.Utils.UPersianUtils.RtlFix(description.BaseText), description.text);
+		Assert.Equal("Arabic", description.font.name);
 		PlayTo(Gm.activePlayer.GetLastEvent().ID);
 		Assert.All(Gm.activeScreen.GetComponentsInChildren<Text>(), t => Assert.EndsWith("Arabic", t.font.name));
 		PlayTo("EventWaitingScreen");
+		Assert.Equal(ArabicSupport.ArabicFixer.Fix("البطاقة التالية.", true, true), Gm.activeScreen.transform.Find("Waiting").GetComponent<Text>().text);
 		var scanner = Gm.activeScreen.transform.Find("Scanner");
 		Assert.Equal("Scanner-Arabic", scanner.GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix("SCANNER الماسح", true, true), scanner.Find("ScannerLabel").GetComponent<TextMesh>().text);

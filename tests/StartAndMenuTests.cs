@@ -161,7 +161,7 @@ public class StartAndMenuTests : IDisposable
 		d.Do("tap Pause");
 		var arabic = d.Do("tap LanguageButton 2");
 		Assert.Equal(1, Localizer.Singleton.CurrentLanguageIndex);
-		Assert.Contains("+ " + S("Players"), arabic);
+		Assert.Contains("+ " + ArabicFixer.Fix(S("Players"), true, false), arabic);
 		Assert.NotEqual("Players", S("Players"));
 		var label = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "Title");
 		Assert.Equal("Arabic", label.font.name);

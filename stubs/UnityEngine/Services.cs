@@ -25,7 +25,12 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
-        internal static void Log(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
+        /// <summary>Writes the line to the console, as a player log would, and hands it to logMessageReceived.</summary>
+        internal static void Log(string condition, string stackTrace, LogType type)
+        {
+            Console.WriteLine(condition);
+            logMessageReceived?.Invoke(condition, stackTrace, type);
+        }
 
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static bool isEditor => false;
