@@ -36,9 +36,11 @@ public static class Build
 		return c;
 	}
 
-	public static Text Text(string name, Transform parent, string text = "")
+	/// <summary>A right-to-left text (HybridRtlText); a plain Text where src reads the text back to add to it, compare it
+	/// or toggle it, since a HybridRtlText reads back shaped.</summary>
+	public static Text Text(string name, Transform parent, string text = "", bool plain = false)
 	{
-		var t = Obj(name, parent).AddComponent<Text>();
+		var t = plain ? Obj(name, parent).AddComponent<Text>() : Obj(name, parent).AddComponent<HybridRtlText>();
 		t.text = text;
 		return t;
 	}

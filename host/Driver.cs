@@ -212,12 +212,14 @@ public class Driver
 	List<Transform> Find(string label)
 	{
 		var found = new List<Transform>();
+		// An Arabic label is matched as typed and as the right-to-left texts show it, shaped.
+		string shown = ArabicSupport.ArabicFixer.Fix(label, true, false);
 		foreach (var t in OnScreen())
 		{
-			string text = TextOf(t);
+			string text = TextOf(t)?.Replace("\n", " ").Trim();
 			// Roots (screens, canvases) are containers, never a finger's target.
 			bool match = t.parent != null && (string.Equals(Clean(t.name), label, StringComparison.OrdinalIgnoreCase)
-				|| (text != null && string.Equals(text.Replace("\n", " ").Trim(), label, StringComparison.OrdinalIgnoreCase)));
+				|| string.Equals(text, label, StringComparison.OrdinalIgnoreCase) || text == shown);
 			if (match && !found.Any(f => Under(t, f)))
 				found.Add(t);
 		}

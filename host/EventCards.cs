@@ -86,8 +86,8 @@ public static class EventCards
 				break;
 			case "ChooseVoteShield":
 				var options = B.Obj("Options", root).transform;
-				B.Set(card, "voteButton", Option(options, "VoteButton", "Vote"));
-				B.Set(card, "shieldButton", Option(options, "ShieldButton", "Shield"));
+				B.Set(card, "voteButton", Option(options, "VoteButton", "Vote", "صوت"));
+				B.Set(card, "shieldButton", Option(options, "ShieldButton", "Shield", "درع"));
 				Materials(card);
 				break;
 			case "Defect":
@@ -123,12 +123,16 @@ public static class EventCards
 		return card.gameObject;
 	}
 
-	/// <summary>An option button of ChooseVoteShield or Defect: a Button with a "Block" Image and a Text.</summary>
-	static GameObject Option(Transform parent, string name, string label)
+	/// <summary>An option button of ChooseVoteShield or Defect: a Button with a "Block" Image and a Text, in both languages
+	/// where the card's own label is given (Defect's texts come from the card's data).</summary>
+	static GameObject Option(Transform parent, string name, string label, string arabic = null)
 	{
 		var b = B.Button(name, parent);
 		B.Image("Block", b.transform);
-		T(b.transform, "Text", label);
+		if (arabic == null)
+			T(b.transform, "Text", label);
+		else
+			GameFlow.Bi("Text", b.transform, label, arabic);
 		return b.gameObject;
 	}
 

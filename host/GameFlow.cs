@@ -66,7 +66,7 @@ public static class GameFlow
 		var redInstructions = T("Instructions", redInfo.transform);
 		var redRole = T("Role", B.Obj("RoleBox", redInfo.transform).transform);
 		var others = B.Obj("OtherReds", red.transform);
-		var othersText = T("OtherRedsText", others.transform);
+		var othersText = Scenes.T("OtherRedsText", others.transform, null, null, true);
 		var block = B.Obj("OtherRedsBlock", red.transform);
 		var list = B.Obj("List", block.transform);
 		B.Add<AlternateChildRotations>(list, "rotations", new[] { -2f, 1.5f, -1f });
@@ -147,7 +147,7 @@ public static class GameFlow
 		var go = Root("VoteStartScreen");
 		go.AddComponent<AudioSource>().clip = Clip("Countdown");
 		L("Title", go.transform, "Discussion", header);
-		var timer = T("Timer", go.transform, null, header);
+		var timer = Scenes.T("Timer", go.transform, null, header, true);
 		timer.gameObject.AddComponent<AudioSource>().clip = Clip("Tick");
 		timer.gameObject.AddComponent<EventTimer>();
 		var list = B.Obj("EventList", go.transform);
@@ -325,7 +325,7 @@ public static class GameFlow
 	}
 
 	/// <summary>A label with its own English and Arabic text (BilingualSystem shapes the Arabic and aligns it right).</summary>
-	static Text Bi(string name, Transform parent, string english, string arabic, Font font = null)
+	internal static Text Bi(string name, Transform parent, string english, string arabic, Font font = null)
 	{
 		var t = T(name, parent, english, font);
 		B.Add<BilingualSystem>(t.gameObject, "englishText", english, "arabiText", arabic, "shouldChangeAlignment", true);

@@ -38,7 +38,7 @@ public static partial class Scenes
 		gm.eventHeading = Trans("Heading", c);
 		gm.eventHeadingText = T("HeadingText", gm.eventHeading.transform);
 		// The screen's time limit counting down; screens with their own timer override it.
-		var timer = T("Timer", c);
+		var timer = T("Timer", c, "", null, true);
 		timer.gameObject.AddComponent<Animator>();
 		Build.Add<EventTimer>(timer.gameObject, "deferToScreenTimer", true);
 		Build.Add<ClockArm>(Obj("ClockArm", timer), "tickTime", 1f, "tickAngle", -6f);
@@ -218,14 +218,14 @@ public static partial class Scenes
 
 		var regular = L("Description", panel.transform, "BuyTabDescription").gameObject;
 		var sale = L("SaleDescription", panel.transform, "SaleDescription").gameObject;
-		var price = T("Price", panel.transform);
+		var price = T("Price", panel.transform, "", null, true);
 		var saleTag = Obj("SalePriceTag", panel);
 		var restoreRow = Obj("RestoreRow", panel);
 		gm.buyTab = buyTab;
 		// A sale that has ended: the regular pack is sold.
 		gm.buyPackPopup = Build.Add<BuyPackPopup>(panel.transform.parent.gameObject, "packID", "Pack01", "buyButton", Btn("Buy", panel, null, null, ""),
 			"restoreButton", Btn("Restore", restoreRow, "Restore"), "postBuyTab", postBuy, "priceText", price, "salePriceTag", saleTag,
-			"salePriceText", T("SalePrice", saleTag.transform), "errorTab", error, "nothingRestoredTab", nothing, "regularDescription", regular,
+			"salePriceText", T("SalePrice", saleTag.transform, "", null, true), "errorTab", error, "nothingRestoredTab", nothing, "regularDescription", regular,
 			"saleDescription", sale, "saleStartDate", Date(2019, 11, 29), "saleEndDate", Date(2019, 12, 3));
 
 		panel = Popup(c, "Review", "ReviewText", out reviewTab, true, false);
@@ -293,8 +293,8 @@ public static partial class Scenes
 
 	static void Toggle(GameObject panel, string name, string text, string altText, UnityEngine.Events.UnityAction click)
 	{
-		var b = Btn(name, panel, null, click, text);
-		var toggler = Build.Add<TextToggler>(b.transform.GetChild(0).gameObject, "altText", altText);
+		var b = Btn(name, panel, null, click);
+		var toggler = Build.Add<TextToggler>(T("Text", b.transform, text, null, true).gameObject, "altText", altText);
 		b.onClick.AddListener(toggler.Toggle);
 	}
 

@@ -252,9 +252,9 @@ public static partial class Scenes
 
 	/// <summary>A Text the code fills, in the body font unless another is given; its FontSetter swaps the font with the
 	/// language. The game screens and cards use it too.</summary>
-	internal static Text T(string name, Transform parent, string text = "", Font font = null)
+	internal static Text T(string name, Transform parent, string text = "", Font font = null, bool plain = false)
 	{
-		var t = Build.Text(name, parent, text ?? "");
+		var t = Build.Text(name, parent, text ?? "", plain);
 		t.font = font ?? bodyFonts[0];
 		t.gameObject.AddComponent<FontSetter>();
 		return t;

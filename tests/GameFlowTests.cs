@@ -389,12 +389,19 @@ public class GameFlowTests
 		// The labels from the Strings files shape themselves: the start screen's, the pause menu's and the event menu's.
 		foreach (var key in new[] { "Players", "Pause", "PresetTitle" })
 			Assert.Contains("  " + ArabicSupport.ArabicFixer.Fix(Localizer.Singleton.GetString(key), true, false) + "\n", start);
+		// The briefing reads its shaped text back to fill in the red count, and prints it shaped once, not twice.
+		PlayTo("StartInfoScreen");
+		Assert.Contains(RTL.Utils.UPersianUtils.RtlFix(Localizer.Singleton.GetString("StartInfoText").Replace("$NUMOFRED$", "2")), Texts());
 		PlayTo("RoleGuardScreen");
 		var pass = Gm.activeScreen.transform.Find("PassTo");
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix("مرروا الهاتف إلى", true, true), pass.GetComponent<Text>().text);
 		Assert.Equal(TextAnchor.MiddleRight, pass.GetComponent<Text>().alignment);
 		Assert.Equal(new Vector3(60, 400, 0), pass.localPosition);
+		// The role screen, the card's description and the card speak Arabic, shaped (the players' names aside).
+		PlayTo("RoleScreen");
+		AllShapedArabic();
 		PlayTo("EventDescriptionScreen");
+		AllShapedArabic();
 		var description = (RTL.Components.HybridRtlText)Gm.activeScreen.transform.Find("Description").GetComponent<Text>();
 		Assert.Equal(TextAnchor.MiddleRight, description.alignment);
 		Assert.True(RTL.Utils.UPersianUtils.IsRtl(description.BaseText));
@@ -402,11 +409,20 @@ public class GameFlowTests
 		Assert.Equal("Arabic", description.font.name);
 		PlayTo(Gm.activePlayer.GetLastEvent().ID);
 		Assert.All(Gm.activeScreen.GetComponentsInChildren<Text>(), t => Assert.EndsWith("Arabic", t.font.name));
+		AllShapedArabic();
 		PlayTo("EventWaitingScreen");
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix("البطاقة التالية.", true, true), Gm.activeScreen.transform.Find("Waiting").GetComponent<Text>().text);
 		var scanner = Gm.activeScreen.transform.Find("Scanner");
 		Assert.Equal("Scanner-Arabic", scanner.GetComponent<MeshRenderer>().material.mainTexture.name);
 		Assert.Equal(ArabicSupport.ArabicFixer.Fix("SCANNER الماسح", true, true), scanner.Find("ScannerLabel").GetComponent<TextMesh>().text);
+	}
+
+	/// <summary>No text on screen holds a Latin word or an unshaped Arabic letter once the names are taken out (the
+	/// plain alef with madda is what RtlFix puts back for the shaped alef with hamza).</summary>
+	void AllShapedArabic()
+	{
+		Assert.All(Texts(), t => Assert.DoesNotMatch("[A-Za-z]{2}|[\u0621\u0623-\u064A]",
+			System.Text.RegularExpressions.Regex.Replace(t, @"\(\w+\)|" + string.Join("|", Five), "", System.Text.RegularExpressions.RegexOptions.IgnoreCase)));
 	}
 
 	[Fact]

@@ -70,9 +70,11 @@ namespace ArabicSupport
                    (c >= '\uFB50' && c <= '\uFDFF') || (c >= '\uFE70' && c <= '\uFEFF');
         }
 
+        // Presentation forms do not count: a line that holds only them is already fixed (a fixed text
+        // read back and set again) and is left as it is.
         private static bool HasArabicLetter(string s)
         {
-            foreach (char c in s) if (IsArabic(c) && char.IsLetter(c)) return true;
+            foreach (char c in s) if (IsArabic(c) && c < '\uFB50' && char.IsLetter(c)) return true;
             return false;
         }
 
