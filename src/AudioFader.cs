@@ -29,6 +29,7 @@ public class AudioFader : MonoBehaviour
         }
         if (time <= 0)
         {
+            StopAllCoroutines();
             source.volume = 0f;
         }
         else
@@ -51,6 +52,7 @@ public class AudioFader : MonoBehaviour
         }
         if (time <= 0)
         {
+            StopAllCoroutines();
             source.volume = initialVolume;
         }
         else

@@ -8,7 +8,7 @@ public class ButtonAnim : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     [SerializeField]
 	private Vector2 offset;
 
-    private Vector2 upPosition;
+    private Vector3 upPosition;
 
 	void Start ()
 	{
@@ -22,7 +22,7 @@ public class ButtonAnim : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
     {
         // The rest position is captured on every press, so release undoes exactly this offset.
         upPosition = target.localPosition;
-        target.localPosition = upPosition + offset;
+        target.localPosition = upPosition + (Vector3)offset;
     }
 
     public void OnPointerUp(PointerEventData eventData)

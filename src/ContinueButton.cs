@@ -51,6 +51,11 @@ public class ContinueButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         GameManager.Singleton.PostScreenInit += ResetMask;
     }
 
+    private void OnDestroy()
+    {
+        GameManager.Singleton.PostScreenInit -= ResetMask;
+    }
+
     public void OnPointerDown(PointerEventData eventData)
     {
         pointerDown = true;
@@ -112,8 +117,8 @@ public class ContinueButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        // Without hold mode, or in fast mode, a release alone continues.
-        if (!holdToContinue || GameManager.Singleton.fastMode)
+        // Without hold mode, or in fast mode, a release alone continues, unless a full hold already did.
+        if ((!holdToContinue || GameManager.Singleton.fastMode) && pointerDown)
         {
             if (GameManager.Singleton.activeScreen != null)
             {

@@ -23,6 +23,10 @@ public class FontSetter : MonoBehaviour {
         Localizer.Singleton.OnLanguageChanged += UpdateFont;
     }
 
+    private void OnDestroy() {
+        Localizer.Singleton.OnLanguageChanged -= UpdateFont;
+    }
+
     private void UpdateFont() {
         if (text != null) {
             text.font = Localizer.Singleton.GetFont(text.font);

@@ -15,9 +15,9 @@ public class Grudge : Event
     {
         Player[] players = GameManager.Singleton.GetPlayers();
 
-        // The start index never lands on the last player, and the walk wraps around. This needs at
+        // The start index is any player, and the walk wraps around. This needs at
         // least one player who is neither the active player nor an Ambassador, or it never ends.
-        int randomPlayerIndex = Mathf.FloorToInt(Random.value * (players.Length - 1));
+        int randomPlayerIndex = Random.Range(0, players.Length);
         while (players[randomPlayerIndex] == GameManager.Singleton.activePlayer || players[randomPlayerIndex].HasStatusEffect("Ambassador"))
         {
             randomPlayerIndex = (randomPlayerIndex + 1) % players.Length;

@@ -15,9 +15,9 @@ public class Infatuation : Event
     {
         Player[] players = GameManager.Singleton.GetPlayers();
 
-        // The last player is never the first choice; the loop needs another player to exist, or it
-        // never ends.
-        int randomPlayerIndex = Mathf.FloorToInt(Random.value * (players.Length - 1));
+        // Any player can be the first choice; the loop needs another player to exist, or it never
+        // ends.
+        int randomPlayerIndex = Random.Range(0, players.Length);
         while(players[randomPlayerIndex] == GameManager.Singleton.activePlayer)
         {
             randomPlayerIndex = (randomPlayerIndex + 1) % players.Length;

@@ -48,6 +48,7 @@ public class MaskableFader : MonoBehaviour
 		}
 		else
 		{
+			alphaFunction = null;
 			foreach (var graphic in graphics)
 			{
 				graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, maxAlpha);
@@ -81,6 +82,7 @@ public class MaskableFader : MonoBehaviour
 		}
 		else
 		{
+			alphaFunction = null;
 			foreach (var graphic in graphics)
 			{
 				graphic.color = new Color(graphic.color.r, graphic.color.g, graphic.color.b, 0);

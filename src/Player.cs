@@ -70,6 +70,8 @@ public class Player {
         statusEffectTags = new List<string>();
         statusTargets = new Dictionary<string, Player>();
         events = new List<PropertyTable>();
+        apparentFaction = Faction.None;
+        protectedVotes = 0;
         SetFaction(Faction.None);
     }
 

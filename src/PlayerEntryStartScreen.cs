@@ -81,6 +81,7 @@ public class PlayerEntryStartScreen : MonoBehaviour {
         if (right)
         {
             tempX = 1 + randomXvariation;
+            button.transform.localScale = Vector3.one;
         }
         else { tempX = -1 - randomXvariation;
             button.transform.localScale = new Vector3(0.9f, 0.9f);

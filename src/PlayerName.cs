@@ -15,10 +15,9 @@ public class PlayerName : MonoBehaviour {
     }
 
     private void UpdateName() {
-        // Only the active player is checked for null, so using the target player also requires
-        // targetPlayer to be set.
-        if (GameManager.Singleton.activePlayer != null) {
-            string pName = target == Target.activePlayer ? GameManager.Singleton.activePlayer.playerName : GameManager.Singleton.targetPlayer.playerName;
+        Player player = target == Target.activePlayer ? GameManager.Singleton.activePlayer : GameManager.Singleton.targetPlayer;
+        if (player != null) {
+            string pName = player.playerName;
             if (upperCase) {
                 pName = pName.ToUpper();
             }

@@ -42,7 +42,7 @@ public class Property
 		get
 		{
 			float result = 0.0f;
-			if (float.TryParse(_value, out result))
+			if (float.TryParse(_value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
 			{
 				return result;
 			}

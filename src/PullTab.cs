@@ -205,7 +205,7 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             grabPosition = orientation == Orientation.Horizontal ? Input.mousePosition.x : Input.mousePosition.y;
             startPosition = orientation == Orientation.Horizontal ? target.anchoredPosition.x : target.anchoredPosition.y;
             pointerDown = true;
-            pointerDownTime = Time.time;
+            pointerDownTime = Time.unscaledTime;
 
             if (sortFrontOnPull)
             {
@@ -238,7 +238,7 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             pointerDown = false;
 
             // A release within 0.5 seconds counts as a tap and toggles the state.
-            if (Time.time - pointerDownTime <= clickTime)
+            if (Time.unscaledTime - pointerDownTime <= clickTime)
             {
                 SetUpState(!isUp);
             }

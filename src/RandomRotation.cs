@@ -14,8 +14,8 @@ public class RandomRotation : MonoBehaviour
     {
         transform.localRotation = Quaternion.Euler(new Vector3()
         {
-            x = transform.eulerAngles.x,
-            y = transform.eulerAngles.y,
+            x = transform.localEulerAngles.x,
+            y = transform.localEulerAngles.y,
             z = Random.Range(minRotation, maxRotation)
         });
     }

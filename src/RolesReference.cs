@@ -39,6 +39,8 @@ public class RolesReference : MonoBehaviour
             selectedIndicator.transform.SetParent(transform, false);
             foreach (Transform child in rolesLayout)
             {
+                // Without a layout of its own, the indicator was just parked inside this one.
+                if (child == selectedIndicator.transform) continue;
                 // Destroy takes effect at the end of the frame, so the old entries still exist
                 // while new ones are added this frame.
                 Destroy(child.gameObject);

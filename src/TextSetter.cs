@@ -39,6 +39,11 @@ public class TextSetter : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        Localizer.Singleton.OnLanguageChanged -= UpdateText;
+    }
+
     private void UpdateText()
     {
         string localizedString = Localizer.Singleton.GetString(stringTag);

@@ -33,7 +33,7 @@ public class TwoFriends : Event {
 			}
 			// The second target shares the first target's initial team, which makes the two of
 			// them friends.
-			if (players[i].CheckInitialFaction() == GameManager.Singleton.targetPlayer.CheckInitialFaction()) {
+			if (GameManager.Singleton.targetPlayer != null && players[i].CheckInitialFaction() == GameManager.Singleton.targetPlayer.CheckInitialFaction()) {
 				GameManager.Singleton.targetPlayer2 = players[i];
 				break;
 			}

@@ -170,7 +170,7 @@ public class VoteResultsScreen : Screen
 		}
 
 		// Remove fast votes
-		Player winningPlayer = playerOrder[0];
+		Player winningPlayer = playerOrder.Count > 0 ? playerOrder[0] : null;
 		for (int i = 0; i < fastVotes; i++)
 			ballots.Remove(winningPlayer);
 

@@ -18,6 +18,7 @@ public class VoteStartScreen : Screen
 
 	private AudioSource source;
     private bool tabClosed = false;
+    private UnityAction onTabClosed;
 
     [Header("Player Event List")]
     [SerializeField]
@@ -47,7 +48,8 @@ public class VoteStartScreen : Screen
 		textTab = GameManager.Singleton.discussionText.GetComponentInChildren<PullTab>();
 		textTab.toggleState = true;
 		// A manual close also counts, so Update does not close the tab again.
-		textTab.OnClosed.AddListener(() => tabClosed = true);
+		onTabClosed = () => tabClosed = true;
+		textTab.OnClosed.AddListener(onTabClosed);
 
         // List of player events to reference
         foreach (Player player in GameManager.Singleton.playerOrder)
@@ -111,6 +113,7 @@ public class VoteStartScreen : Screen
 
 		GameManager.Singleton.discussionText.SetIn(false);
         textTab.SetUpState(true);
+        textTab.OnClosed.RemoveListener(onTabClosed);
 
         base.Continue();
     }

@@ -1,7 +1,8 @@
 // The data in src/Resources as the game loads it (GameManager.Awake and Localizer.Awake in the host's scene):
-// games of 5 and 7 players dealt in each role mode, and every free event dealt to some player.
+// games of 5 and 7 players dealt in each role mode (also under a decimal comma), and every free event dealt to some player.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using SimpleJSON;
@@ -42,6 +43,19 @@ public class DataTests
 						Assert.True(role["Basic"].AsBool);
 				}
 			}
+
+		// The role scores that weigh a balanced deal read the same where the decimal separator is a comma.
+		string Balanced() => string.Join(" ", Enumerable.Range(1, 5).SelectMany(seed =>
+		{
+			UnityEngine.Random.InitState(seed);
+			Deal(7, RoleSelection.Balanced);
+			return GM.GetPlayers().Select(p => GM.GetPlayerRoleData(p).ID);
+		}));
+		string roles = Balanced();
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal(roles, Balanced()); }
+		finally { CultureInfo.CurrentCulture = culture; }
 
 		var free = JSON.Parse(Resources.Load<TextAsset>("Config/EventSets").text)["Data"].AsArray.Cast<JSONNode>()
 			.First(s => (string)s["ID"] == "Base")["Events"].AsArray.Cast<JSONNode>().Select(e => (string)e).ToList();

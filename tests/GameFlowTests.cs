@@ -281,15 +281,21 @@ public class GameFlowTests
 		Assert.True(red.HasStatusEffect("Dead"));
 	}
 
-	[Fact]
-	public void ATieForFirstVotesNobodyOut()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ATieForFirstOrNoBallotAtAllVotesNobodyOut(bool shieldEveryone)
 	{
 		// Only plain votes this round: no early votes, double votes, shields, brig or defectors.
 		BeginWhere(Five, "VoteGuardScreen", () => Gm.GetBallots().Length == 0 && Players.All(p => Gm.PlayerCanVote(p)
 			&& Gm.GetPlayerVotingPower(p) == 1 && p.protectedVotes == 0 && !p.HasStatusEffect("BlueDefector")));
+		// Shields for two votes each absorb every ballot below.
+		if (shieldEveryone)
+			foreach (var p in Players.Concat(Players))
+				p.ProtectFromVote();
 		var to = new Dictionary<string, string> { { "Anna", "Bert" }, { "Bert", "Anna" }, { "Carla", "Anna" }, { "Dario", "Bert" }, { "Elin", "Carla" } };
 		PlayTo("PlayerResultScreen", v => to[v.playerName]);
-		Assert.Equal(new[] { "Anna", "Anna", "Bert", "Bert", "Carla" }, Gm.GetBallots().Select(b => b.playerName).OrderBy(b => b));
+		Assert.Equal(shieldEveryone ? new string[0] : new[] { "Anna", "Anna", "Bert", "Bert", "Carla" }, Gm.GetBallots().Select(b => b.playerName).OrderBy(b => b));
 		Assert.Null(Gm.voteKilledPlayer);
 		Assert.DoesNotContain(Players, p => p.HasStatusEffect("Dead"));
 		Assert.Contains("Nobody was voted out", Texts());

@@ -370,5 +370,9 @@ public class StartAndMenuTests : IDisposable
 		finally { Directory.SetCurrentDirectory(cwd); }
 		Assert.Single(Directory.GetFiles(Path.Combine(dir, "Screenshots"), "*.png"));
 		Assert.DoesNotContain("Fast mode", string.Join("\n", d.Do("button DebugMenu"), d.Texts()));
+		// In fast mode, the release after a full hold does not continue a second time.
+		Names(d, "Anna", "Bert", "Carla", "Dario", "Eve");
+		d.Do("next");
+		Assert.Equal("ConfirmationScreen", d.ScreenName);
 	}
 }
