@@ -28,20 +28,18 @@ public class EndScreen : Screen
 
 		Player[] players = GameManager.Singleton.GetPlayers();
 
-		// Split by HasWon: the human list holds winners and the infected list holds losers,
-		// matching the spacers.
-		List<Player> humanPlayers = new List<Player>();
-		List<Player> infectedPlayers = new List<Player>();
+		List<Player> winners = new List<Player>();
+		List<Player> losers = new List<Player>();
 
 		for (int i = 0; i < players.Length; i++)
 		{
 			if(players[i].HasWon())
 			{
-				humanPlayers.Add(players[i]);
+				winners.Add(players[i]);
 			}
 			else
 			{
-				infectedPlayers.Add(players[i]);
+				losers.Add(players[i]);
 			}
 		}
 
@@ -50,9 +48,9 @@ public class EndScreen : Screen
         fadeInDelay = initialFadeInDelay;
 
         AddSpacer(winnerSpacer);
-		AddToPlayerList(humanPlayers);
+		AddToPlayerList(winners);
 		AddSpacer(loserSpacer);
-		AddToPlayerList(infectedPlayers);
+		AddToPlayerList(losers);
 
         restartButton.SetIn(false, false);
         GameManager.Singleton.DoAfter(() => {
@@ -145,11 +143,11 @@ public class EndScreen : Screen
 
                     var referenceTab = GameManager.Singleton.referenceTag;
                     var referenceMenu = referenceTab.GetComponentInChildren<ReferenceMenu>();
-                    PropertyTable eventData = GameManager.Singleton.GetStatusData(status);
+                    PropertyTable statusData = GameManager.Singleton.GetStatusData(status);
                     var button = statusEntry.GetComponentInChildren<Button>();
                     button.onClick.AddListener(()=> {
                         GameManager.Singleton.statusReferenceTab.SetUpState(false);
-                        referenceMenu.SelectStatus(eventData);
+                        referenceMenu.SelectStatus(statusData);
                     });
                     // Status buttons stay disabled until the restart button appears, so clicks
                     // cannot happen mid-animation.

@@ -46,8 +46,8 @@ public class Event : Screen
             {
                 // Instructions set by a subclass take priority over the table's Instructions
                 // entry.
-                string instructionText = instructions != string.Empty ? instructions : eventData["Instructions"].AsString;
-                this.instructionText.text = TextUtils.ReplacePlaceholders(instructionText);
+                string instructionString = instructions != string.Empty ? instructions : eventData["Instructions"].AsString;
+                instructionText.text = TextUtils.ReplacePlaceholders(instructionString);
             }
         }
 

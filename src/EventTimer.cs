@@ -37,17 +37,17 @@ public class EventTimer : MonoBehaviour {
             var oldText = textComponent.text;
             // Floored, so 9.7 s shows as 09.
             timeRemaining = Mathf.Floor(timeRemaining);
-            TimeSpan timeFormat = TimeSpan.FromSeconds(timeRemaining);
+            TimeSpan timeLeft = TimeSpan.FromSeconds(timeRemaining);
             // Minutes show when the threshold is a minute or more, or when there is no threshold
             // and the limit is at least 60 s; 75 s shows 01:15.
             if (showTimerUnder <= 0f && GameManager.Singleton.GetScreenTimeLimit() >= 60f || showTimerUnder >= 60f)
             {
-                textComponent.text = string.Format("{0:D2}:{1:D2}", timeFormat.Minutes, timeFormat.Seconds);
+                textComponent.text = string.Format("{0:D2}:{1:D2}", timeLeft.Minutes, timeLeft.Seconds);
 
             }
             else
             {
-                textComponent.text = string.Format("{0:D2}", timeFormat.Seconds);
+                textComponent.text = string.Format("{0:D2}", timeLeft.Seconds);
             }
             // Plays whenever the shown value changes, about once per second while visible.
             if (textComponent.text != oldText && alarm != null)

@@ -467,9 +467,9 @@ public class GameManager : MonoBehaviour {
 		}
 
 		foreach (string id in SaveData.Singleton.config.bannedRoles) {
-			PropertyTable eventTable = GetRoleData (id);
-			if (eventTable != null) {
-				eventTable["Banned"].AsBool = true;
+			PropertyTable roleTable = GetRoleData (id);
+			if (roleTable != null) {
+				roleTable["Banned"].AsBool = true;
 			}
 		}
 
@@ -1012,7 +1012,7 @@ public class GameManager : MonoBehaviour {
 			// Once the hidden events already played reach this share of the player count, the sort
 			// moves hidden events to the back, so a visible event is tried first when one
 			// qualifies.
-			if (hiddenEventCount >= Mathf.FloorToInt (Globals.MAX_HIDDEN_COUNT * players.Count)) {
+			if (hiddenEventCount >= Mathf.FloorToInt (Globals.MAX_HIDDEN_FRACTION * players.Count)) {
 				// List.Sort is not stable, so the shuffled order inside each group can be
 				// disturbed. It still stays random because the input was shuffled.
 				followUpEvents.Sort (delegate (PropertyTable a, PropertyTable b) {
@@ -1125,9 +1125,9 @@ public class GameManager : MonoBehaviour {
 	public struct Vote {
 		public readonly Player forPlayer;
 		public readonly Player fromPlayer;
-		public Vote (Player p1, Player p2) {
-			forPlayer = p1;
-			fromPlayer = p2;
+		public Vote (Player forPlayer, Player fromPlayer) {
+			this.forPlayer = forPlayer;
+			this.fromPlayer = fromPlayer;
 		}
 	}
 

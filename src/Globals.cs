@@ -15,10 +15,7 @@ public class Globals
 	public static float EVENT_TIME = 60;
 	public static float VOTE_START_TIME = 120;
 	public static float VOTE_GUARD_TIME = 30;
-	/// <summary>
-	/// Stored as a float, so it reads as a fraction rather than a whole count.
-	/// </summary>
-	public static float MAX_HIDDEN_COUNT = 0.33f;
+	public static float MAX_HIDDEN_FRACTION = 0.33f;
 	public static float REVIEW_GAME_INTERVAL = 4f;
 
 	public static float BUY_GAME_INTERVAL = 3f;

@@ -16,7 +16,7 @@ public class HoldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler 
     private float holdTimer = 0f;
 
     void Update() {
-        float lastTimerUnclamped = holdTimer;
+        float previousHoldTimer = holdTimer;
         if (pointerDown) {
             // With holdTime 2, progress rises by 0.5 per second. A zero holdTime or decayTime
             // gives an infinite rate, so the value jumps straight to its clamp.
@@ -29,7 +29,7 @@ public class HoldButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler 
 
         // The comparison with the previous frame keeps a held pointer at 1 from firing completion
         // again every frame.
-        if (holdTimer >= 1f && lastTimerUnclamped < 1f && OnHoldCompleted != null) {
+        if (holdTimer >= 1f && previousHoldTimer < 1f && OnHoldCompleted != null) {
             OnHoldCompleted();
         }
 

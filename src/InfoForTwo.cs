@@ -13,11 +13,11 @@ public class InfoForTwo : Event
 
     public override void Continue()
     {
-        Player playerToBeInfo = picker.GetPickedPlayer();
+        Player pickedPlayer = picker.GetPickedPlayer();
         // With no pick, the earlier target is kept.
-        if (playerToBeInfo != null)
+        if (pickedPlayer != null)
         {
-            GameManager.Singleton.targetPlayer = playerToBeInfo;
+            GameManager.Singleton.targetPlayer = pickedPlayer;
         }
         base.Continue();
     }

@@ -16,12 +16,12 @@ public class LanguageMenu : MonoBehaviour
 		var languages = Localizer.Singleton.GetLanguageNames();
 		foreach (var language in languages)
 		{
-			var l = Instantiate(languageButton);
-			l.transform.SetParent(listContainer, false);
+			var button = Instantiate(languageButton);
+			button.transform.SetParent(listContainer, false);
 			int index = System.Array.IndexOf(languages, language);
-			l.GetComponentInChildren<LanguageButton>().index = index;
-			l.GetComponentInChildren<Text>().text = language;
-			l.GetComponentInChildren<Button>().onClick
+			button.GetComponentInChildren<LanguageButton>().index = index;
+			button.GetComponentInChildren<Text>().text = language;
+			button.GetComponentInChildren<Button>().onClick
 				.AddListener(() =>
 				{
 					Localizer.Singleton.SelectLanguage(index);

@@ -25,9 +25,9 @@ public class LoadingScreen : MonoBehaviour
 	{
 		// titleDelay is the only wait before the title transitions start.
 		yield return new WaitForSeconds(titleDelay);
-		foreach (var trans in titleScreen)
+		foreach (var transition in titleScreen)
 		{
-			(trans as UITransition).SetIn(true, false);
+			(transition as UITransition).SetIn(true, false);
 		}
 		// The scene load begins in the same frame the transitions are triggered, without waiting
 		// for them to finish.

@@ -53,25 +53,25 @@ public class Localizer : MonoBehaviour
 
 				Dictionary<string, string> loc = new Dictionary<string, string>();
 
-				foreach (KeyValuePair<string, JSONNode> key in data.AsObject)
+				foreach (KeyValuePair<string, JSONNode> entry in data.AsObject)
 				{
-					loc.Add(key.Key, key.Value);
+					loc.Add(entry.Key, entry.Value);
 				}
 
 				locData.Add(loc);
 			}
 		}
 
-		int slLanguageIndex = SaveData.Singleton.config.languageSetting;
+		int savedLanguageIndex = SaveData.Singleton.config.languageSetting;
 
 		// A saved index outside systemLanguages falls back to the device language, and to the
 		// serialized default if there is no match.
-		if (slLanguageIndex >= systemLanguages.Length)
-			slLanguageIndex = -1;
+		if (savedLanguageIndex >= systemLanguages.Length)
+			savedLanguageIndex = -1;
 
-		if (slLanguageIndex >= 0)
+		if (savedLanguageIndex >= 0)
 		{
-			currentLanguage = slLanguageIndex;
+			currentLanguage = savedLanguageIndex;
 		}
 		else
 		{

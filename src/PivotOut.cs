@@ -58,12 +58,12 @@ public class PivotOut : MonoBehaviour {
     private void Update() {
         timer = Mathf.Min(timer + Time.deltaTime, transitionTime);
         float alpha = transitionTime > 0f ? MathUtils.SmoothAlpha(timer / transitionTime) : 1f;
-        float progress = isIn ? Mathf.Lerp(outPosition, inPosition, alpha) : Mathf.Lerp(inPosition, outPosition, alpha);
+        float pivot = isIn ? Mathf.Lerp(outPosition, inPosition, alpha) : Mathf.Lerp(inPosition, outPosition, alpha);
         rTransform.pivot = orientation == Orientation.Horizontal ? 
-            new Vector2(progress, rTransform.pivot.y) : 
-            new Vector2(rTransform.pivot.x, progress);
+            new Vector2(pivot, rTransform.pivot.y) : 
+            new Vector2(rTransform.pivot.x, pivot);
 
         // After SetActive(false), Update no longer runs, so only SetIn can wake the panel again.
-        gameObject.SetActive(isIn || !Mathf.Approximately(progress, outPosition));
+        gameObject.SetActive(isIn || !Mathf.Approximately(pivot, outPosition));
     }
 }

@@ -150,8 +150,8 @@ public class Player {
         {
             won = won && winConditions[i](this);
         }
-        var faceCondition = playerFaction == Faction.Blue ? blueWinCondition : redWinCondition;
-        won = won && faceCondition(this);
+        var factionCondition = playerFaction == Faction.Blue ? blueWinCondition : redWinCondition;
+        won = won && factionCondition(this);
         return won;
     }
 

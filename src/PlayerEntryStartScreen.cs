@@ -59,11 +59,11 @@ public class PlayerEntryStartScreen : MonoBehaviour {
         randomXvariation = Random.Range(minXran, maxXran);
         randomYvariation = Random.Range(minYran, maxYran);
         tempRot = new Vector3(0f,0f,randomXvariation);
-        // The right padding is derived from the tilt. With the default range of -0.1 to 0.1, a is
-        // between 0 and 1, so the padding runs from -355 down to -555.
-        float a = (randomXvariation + 0.1f)*5;
-        float b = -200 * a - 355;
-        myLayout.padding.right = (int)b;
+        // The right padding is derived from the tilt. With the default range of -0.1 to 0.1,
+        // tiltFraction is between 0 and 1, so the padding runs from -355 down to -555.
+        float tiltFraction = (randomXvariation + 0.1f)*5;
+        float rightPadding = -200 * tiltFraction - 355;
+        myLayout.padding.right = (int)rightPadding;
     }
 	
 	// Update is called once per frame

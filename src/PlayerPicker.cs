@@ -46,18 +46,18 @@ public class PlayerPicker : MonoBehaviour {
             maxPicks = minPicks;
         }
 
-        Player[] sortedPlayers = GameManager.Singleton.GetRandomizedPlayerList();
-        for (int i = 0; i < sortedPlayers.Length; i++) {
-            if (excludeActivePlayer && sortedPlayers[i] == GameManager.Singleton.activePlayer) {
+        Player[] randomizedPlayers = GameManager.Singleton.GetRandomizedPlayerList();
+        for (int i = 0; i < randomizedPlayers.Length; i++) {
+            if (excludeActivePlayer && randomizedPlayers[i] == GameManager.Singleton.activePlayer) {
                 continue;
             }
 
-            if (excludeAmbassador && sortedPlayers[i].HasStatusEffect("Ambassador")) {
+            if (excludeAmbassador && randomizedPlayers[i].HasStatusEffect("Ambassador")) {
                 continue;
             }
 
             GameObject newButton = Instantiate(unselectedButton);
-            AddButton(sortedPlayers[i], newButton);
+            AddButton(randomizedPlayers[i], newButton);
             //added this so that it can resize better manually 
             if(grid == null)
             {
@@ -69,29 +69,29 @@ public class PlayerPicker : MonoBehaviour {
                 // exclusions: under 6 players, 6 to 7 players, or 8 and more. It is reapplied on
                 // every loop pass, but the values do not change.
                 grid.spacing = spacing;
-                float thisY = 0;
-                if(sortedPlayers.Length < 6)
+                float topInset = 0;
+                if(randomizedPlayers.Length < 6)
                 {
                     grid.cellSize = cellSize5p;
                     grid.spacing = spacing5p;
-                    thisY = y5p;
-                }else if(sortedPlayers.Length < 8)
+                    topInset = y5p;
+                }else if(randomizedPlayers.Length < 8)
                 {
                     grid.cellSize = cellSize67p;
-                    thisY = y67p;
+                    topInset = y67p;
                 }
                 else
                 {
                     grid.cellSize = cellSize89p;
-                    thisY = y89p;
+                    topInset = y89p;
                 }
                 // The bottom inset is fixed at 314.5, and only the top inset varies with the
                 // player count.
-                SetRect(this.gameObject.GetComponent<RectTransform>(), 0f, thisY, 0f, 314.5f);
+                SetRect(this.gameObject.GetComponent<RectTransform>(), 0f, topInset, 0f, 314.5f);
             }
             // Auto pick first player down to minimum if playerpicker is set to xp of xp 
             if (forcePicks && playerButtons.Count <= minPicks) {
-                Pick(sortedPlayers[i]);
+                Pick(randomizedPlayers[i]);
             }
         }
 	}

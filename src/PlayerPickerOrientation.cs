@@ -40,12 +40,12 @@ public class PlayerPickerOrientation : MonoBehaviour {
             flip = -1;
         }
         if (transform.parent.childCount > maxRows) {
-            // With more cells, pairs are formed: sibling indices 0 to 3 give b = 0, 2, 2, 4. Only
-            // b that is a multiple of 4 stays unflipped, so index 0 is unflipped, indices 1 and 2
-            // are flipped, and index 3 is unflipped.
-            int a = (transform.GetSiblingIndex()+1);
-            int b = a % 2 == 0 ? a : a - 1;
-            if ((b) % 4 != 0) {
+            // With more cells, pairs are formed: sibling indices 0 to 3 give pairEnd = 0, 2, 2, 4.
+            // Only a pairEnd that is a multiple of 4 stays unflipped, so index 0 is unflipped,
+            // indices 1 and 2 are flipped, and index 3 is unflipped.
+            int position = transform.GetSiblingIndex()+1;
+            int pairEnd = position % 2 == 0 ? position : position - 1;
+            if (pairEnd % 4 != 0) {
                 flip = -1;
             }
         }

@@ -110,18 +110,18 @@ public class PlayerResultScreen : Screen
             foreach (var statusTag in statusEffects)
             {
                 // Status tags with no matching entry in the status data are skipped.
-                var lastStatus = allStatusData.FirstOrDefault( propertyTable => propertyTable.ID == statusTag );
-                if (lastStatus == null) continue;
+                var statusTable = allStatusData.FirstOrDefault( propertyTable => propertyTable.ID == statusTag );
+                if (statusTable == null) continue;
 
                 // The killed player's FlipFaction statuses go to the reveal sequence; a
                 // FlipFaction status on them is never also listed as a win condition.
-                if (player == killedPlayer && lastStatus.Contains("FlipFaction"))
+                if (player == killedPlayer && statusTable.Contains("FlipFaction"))
                 {
-                    activeStatusData.Add(lastStatus);
+                    activeStatusData.Add(statusTable);
                 }
-                else if (lastStatus.Contains("WinCondition"))
+                else if (statusTable.Contains("WinCondition"))
                 {
-                    otherStatusData.Add( new PlayerStatusData(player, lastStatus) );
+                    otherStatusData.Add( new PlayerStatusData(player, statusTable) );
                 }
             }
         }

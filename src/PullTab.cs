@@ -114,14 +114,14 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         float newPosition;
         // Raw screen pixels are used, so drag distance matches the anchored position only when the
         // canvas scale is 1.
-        float t = orientation == Orientation.Horizontal ? Input.mousePosition.x : Input.mousePosition.y;
+        float pointerPosition = orientation == Orientation.Horizontal ? Input.mousePosition.x : Input.mousePosition.y;
         float targetPosition = orientation == Orientation.Horizontal ? target.anchoredPosition.x : target.anchoredPosition.y;
 
         if (pointerDown)
         {
             // While held, the tab follows the pointer offset from where the grab began, and the
             // clamp below bounds it.
-            newPosition = startPosition + (t - grabPosition);
+            newPosition = startPosition + (pointerPosition - grabPosition);
         }
         else if (isUp)
         {
@@ -177,13 +177,13 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         if (!Mathf.Approximately(upRotation, downRotation))
         {
             // Maps the same fraction onto a tilt from downRotation at min to upRotation at max.
-            float t2 = (newPosition - minPosition) / (maxPosition - minPosition);
+            float travel = (newPosition - minPosition) / (maxPosition - minPosition);
 
             target.localRotation = Quaternion.Euler(new Vector3()
             {
                 x = target.localEulerAngles.x,
                 y = target.localEulerAngles.y,
-                z = Mathf.Lerp(downRotation, upRotation, t2)
+                z = Mathf.Lerp(downRotation, upRotation, travel)
             });
         }
 
@@ -217,10 +217,10 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 closerImage.raycastTarget = true;
                 // Keeps the closer directly behind the tab so it catches taps outside the tab.
                 // When the tab is first, the closer takes index 0 and the tab moves to 1.
-                int newIndex = target.GetSiblingIndex();
-                if (newIndex > 0)
+                int targetIndex = target.GetSiblingIndex();
+                if (targetIndex > 0)
                 {
-                    closer.transform.SetSiblingIndex(newIndex - 1);
+                    closer.transform.SetSiblingIndex(targetIndex - 1);
                 }
                 else
                 {
@@ -244,11 +244,11 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
             }
             else
             {
-                float newPosition = orientation == Orientation.Horizontal ? Input.mousePosition.x : Input.mousePosition.y;
+                float releasePosition = orientation == Orientation.Horizontal ? Input.mousePosition.x : Input.mousePosition.y;
 
-                // Otherwise the drag direction decides: a move toward max opens the tab. When it
-                // is already up, no movement closes it.
-                SetUpState((isUp && newPosition > grabPosition) || !isUp && newPosition >= grabPosition);
+                // Otherwise the drag direction decides: a move toward max puts the tab up. When it
+                // is already up, no movement puts it down.
+                SetUpState((isUp && releasePosition > grabPosition) || !isUp && releasePosition >= grabPosition);
             }
         }
     }
@@ -272,10 +272,10 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 if (closerButton != null)
                 {
                     closerImage.raycastTarget = true;
-                    int newIndex = target.GetSiblingIndex();
-                    if (newIndex > 0)
+                    int targetIndex = target.GetSiblingIndex();
+                    if (targetIndex > 0)
                     {
-                        closer.transform.SetSiblingIndex(newIndex - 1);
+                        closer.transform.SetSiblingIndex(targetIndex - 1);
                     }
                     else
                     {

@@ -174,8 +174,8 @@ public class RoleScreen : Screen
     {
         // Hands the phone to the next player while any remain, through the guard screen;
         // afterwards the event starts.
-        var nextPlayer = GameManager.Singleton.PopNewActivePlayer();
-        if (nextPlayer)
+        var hasNextPlayer = GameManager.Singleton.PopNewActivePlayer();
+        if (hasNextPlayer)
         {
             nextScreen = roleGuardScreen;
         }

@@ -43,11 +43,11 @@ public class SetMenuButton : MonoBehaviour
     {
         // An empty override uses the key "<Type>Name-<id>", for example "RoleName-Doctor".
         var nameKey = overrideNameKey != string.Empty ? overrideNameKey : string.Format("{0}Name-{1}", type.ToString(), itemID);
-        var eventName = Localizer.Singleton.GetString(nameKey);
+        var itemName = Localizer.Singleton.GetString(nameKey);
         var texts = GetComponentsInChildren<TMPro.TextMeshProUGUI>();
         foreach (var text in texts)
         {
-            text.text = eventName;
+            text.text = itemName;
         }
     }
 

@@ -237,10 +237,10 @@ public class VoteResultsScreen : Screen
 
 			// The last ballot gets a three-times longer lead-in only when it is the single fast
 			// vote.
-			float revealDelay = voteCount == ballots.Count && fastIndex == (ballots.Count - 1) ? 3 : 1;
+			float leadInFactor = voteCount == ballots.Count && fastIndex == (ballots.Count - 1) ? 3 : 1;
 
 			// Fast votes without the long lead-in hang and pause for a fifth of the normal time.
-			float speedMultiplier = revealDelay <= 1 && voteCount > fastIndex ? 0.2f : 1;
+			float speedMultiplier = leadInFactor <= 1 && voteCount > fastIndex ? 0.2f : 1;
 
 			// A blank ballot leaves the table for each revealed ballot, always taking the last one
 			// in the list.
@@ -248,12 +248,12 @@ public class VoteResultsScreen : Screen
 			emptyBallots.RemoveAt(emptyBallots.Count - 1);
 			GameManager.Singleton.audioPlayer.PlayOneShot(emptyBallotOutSound);
 
-			ballotGameObject.GetComponent<BallotAnimator>().MoveOverTime(hangPosition, rotation, rect.sizeDelta, moveInTime, moveInCurve, emptyBallotMoveInTime * 2 * revealDelay);
+			ballotGameObject.GetComponent<BallotAnimator>().MoveOverTime(hangPosition, rotation, rect.sizeDelta, moveInTime, moveInCurve, emptyBallotMoveInTime * 2 * leadInFactor);
 			GameManager.Singleton.DoAfter(delegate () {
 					GameManager.Singleton.audioPlayer.PlayOneShot(ballotInSound);
-			}, emptyBallotMoveInTime * 2 * revealDelay);
+			}, emptyBallotMoveInTime * 2 * leadInFactor);
 
-			yield return new WaitForSeconds(moveInTime + hangTime * speedMultiplier + emptyBallotMoveInTime * 2 * revealDelay);
+			yield return new WaitForSeconds(moveInTime + hangTime * speedMultiplier + emptyBallotMoveInTime * 2 * leadInFactor);
 
 			int listIndex = -1;
 			for (int i = 0; i < listEntries.Count; i++)

@@ -54,15 +54,15 @@ public class VoteStartScreen : Screen
         // List of player events to reference
         foreach (Player player in GameManager.Singleton.playerOrder)
         {
-            GameObject gm = Instantiate(listEntry);
-            gm.transform.SetParent(listParent, false);
-            gm.GetComponent<PlayerEventEntry>().SetPlayer(player);
+            GameObject entry = Instantiate(listEntry);
+            entry.transform.SetParent(listParent, false);
+            entry.GetComponent<PlayerEventEntry>().SetPlayer(player);
 
             PropertyTable eventData = player.GetLastEvent();
             // Looked up once per player and captured by the button handler below.
             EventReference eventReference = GameManager.Singleton.eventReference.GetComponentInChildren<EventReference>();
 
-            gm.GetComponentInChildren<Button>().onClick.AddListener(() =>
+            entry.GetComponentInChildren<Button>().onClick.AddListener(() =>
             {
                 GameManager.Singleton.eventReferenceTab.SetUpState(false);
                 // Hidden events show the "Hidden" placeholder instead of their data; a missing
