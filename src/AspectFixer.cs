@@ -7,7 +7,7 @@ public class AspectFixer : MonoBehaviour
     {
         CanvasScaler canvasScaler = GetComponent<CanvasScaler>();
 
-        float aspect = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float aspect = (float)UnityEngine.Screen.width / UnityEngine.Screen.height;
         float maxAspect = 0.75f;
         float minAspect = 0.5f;
 

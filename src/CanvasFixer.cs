@@ -18,8 +18,5 @@ public class CanvasFixer : MonoBehaviour
 
     void FixCanvas()
     {
-
-        Canvas canvasComp = GetComponent<Canvas>();
-
     }
 }

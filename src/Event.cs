@@ -23,7 +23,7 @@ public class Event : Screen
 
         if (screenTimeLimit <= 0 && hasTimer)
         {
-            screenTimeLimit = 60;
+            screenTimeLimit = Globals.EVENT_TIME;
         }
 
         // The event data is fetched in Awake, so it belongs to whoever is active when the screen

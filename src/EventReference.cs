@@ -63,13 +63,12 @@ public class EventReference : MonoBehaviour
 			// A new dictionary drops the keys that pointed at destroyed entries.
 			eventEntries = new Dictionary<PropertyTable, Transform>();
 
-			GameObject g = Instantiate(gridLayout);
-			var normalEventGrid = g.transform;
+			var normalEventGrid = Instantiate(gridLayout).transform;
 			normalEventGrid.SetParent(eventListParent, false);
 
 			eventDeck = new List<PropertyTable>(GameManager.Singleton.EventDeck);
 
-			var hiddenEventGrid = default(Transform);
+			Transform hiddenEventGrid = null;
 
 			// Check if there are hidden events, add to separate section
 			var hasHidden = eventDeck.Any(eventTable => eventTable["Hidden"].AsBool);
@@ -91,8 +90,7 @@ public class EventReference : MonoBehaviour
 				var secretGridSpacer2 = Instantiate(spacer);
 				secretGridSpacer2.transform.SetParent(eventListParent, false);
 
-				var hiddenGridBefore = Instantiate(gridLayout);
-				hiddenEventGrid = hiddenGridBefore.transform;
+				hiddenEventGrid = Instantiate(gridLayout).transform;
 				hiddenEventGrid.SetParent(eventListParent, false);
 			}
 

@@ -26,7 +26,7 @@ public class InfoForTwoResults : Screen
 
         // Same side for both picks the side's own sprite; a mismatch always shows the red-side
         // sprite, whichever of the two is red.
-        if (GameManager.Singleton.targetPlayer.CheckFaction() == (GameManager.Singleton.activePlayer).CheckFaction())
+        if (GameManager.Singleton.targetPlayer.CheckFaction() == GameManager.Singleton.activePlayer.CheckFaction())
         {
             target.text = infoEvent["both"].AsString;
             worksFor.text = infoEvent["work"].AsString;

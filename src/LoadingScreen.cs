@@ -27,7 +27,7 @@ public class LoadingScreen : MonoBehaviour
 		yield return new WaitForSeconds(titleDelay);
 		foreach (var transition in titleScreen)
 		{
-			(transition as UITransition).SetIn(true, false);
+			transition.SetIn(true, false);
 		}
 		// The scene load begins in the same frame the transitions are triggered, without waiting
 		// for them to finish.

@@ -55,8 +55,7 @@ public class MovingLayout : MonoBehaviour {
         foreach (RectTransform child in rTransform) {
             int ind = Count - 1 - child.GetSiblingIndex();
             Vector2 targetPos = child.localPosition;
-            float yPos = -ind * currentSpacing;
-            targetPos.y = yPos;
+            targetPos.y = -ind * currentSpacing;
             child.localPosition = Vector2.Lerp(child.localPosition, targetPos, Time.deltaTime * speed);
         }
     }

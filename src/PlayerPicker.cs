@@ -124,10 +124,7 @@ public class PlayerPicker : MonoBehaviour {
 
     private void AddButton(Player player, GameObject button) {
         button.GetComponentInChildren<Text>().text = player.playerName;
-        // The player is copied to a local variable so each button's handler is tied to its own
-        // player.
-        Player playerRef = player;
-        button.GetComponentInChildren<DownUpEvent>().OnDown += () => Pick(playerRef, buttonPress: true);
+        button.GetComponentInChildren<DownUpEvent>().OnDown += () => Pick(player, buttonPress: true);
         button.transform.SetParent(transform);
         button.transform.localScale = Vector3.one;
         // Dictionary.Add throws if the same player is added twice, so each player gets at most one

@@ -254,7 +254,7 @@ public class PlayerResultScreen : Screen
             Player otherPlayer = otherStatusData[currentStatus].player;
             PropertyTable statusData = otherStatusData[currentStatus].statusData;
 
-            GameObject otherStatusObj = Instantiate(otherPlayerStatusBanner.gameObject);
+            GameObject otherStatusObj = Instantiate(otherPlayerStatusBanner);
             otherStatusObj.transform.SetParent(otherStatusHolder, false);
 
             // The target is set before placeholders are replaced so the win condition text names

@@ -156,7 +156,7 @@ public class PullTab : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         // parent if hidden.
         if (Mathf.Abs(delta) > 0 || isUp != startsAtMax)
         {
-            target.anchoredPosition = orientation == Orientation.Horizontal ? new Vector3(newPosition, target.anchoredPosition.y) : new Vector3(target.anchoredPosition.x, newPosition);
+            target.anchoredPosition = orientation == Orientation.Horizontal ? new Vector2(newPosition, target.anchoredPosition.y) : new Vector2(target.anchoredPosition.x, newPosition);
             if (closerAlpha != null)
             {
                 // Fraction of travel from min, for example 0.25 at a quarter of the span; it is
