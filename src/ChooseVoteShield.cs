@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lets the active player either shield themselves from votes or cast a vote with no target.
+/// Lets the active player either shield themselves from votes or take one vote against themselves.
 /// </summary>
 public class ChooseVoteShield : Event
 {

@@ -11,7 +11,7 @@ public class EventStartScreen : Screen
 
 	public override void Continue()
 	{
-		// -1 appears to be passed as a sentinel fade value.
+		// A negative time fades out over the fader's defaultFadeTime.
 		GameManager.Singleton.musicFader.FadeOut(-1f);
 
 		base.Continue();

@@ -1331,17 +1331,17 @@ public class GameManager : MonoBehaviour {
 			activeScreen.GetComponent<Screen> ().continued = true;
 	}
 
-	//	Gets the JSONTable behind an event type
+	//	Gets the PropertyTable behind an event type
 	public PropertyTable GetEventData (string eventId) {
 		return eventData.FirstOrDefault (eventTable => eventTable.ID == eventId);
 	}
 
-	//	Gets the JSONTable behind a role type
+	//	Gets the PropertyTable behind a role type
 	public PropertyTable GetRoleData (string roleId) {
 		return roleData.FirstOrDefault (role => role.ID == roleId);
 	}
 
-	//	Gets the JSONTable behind a status type
+	//	Gets the PropertyTable behind a status type
 	public PropertyTable GetStatusData (string statusId) {
 		return statusData.FirstOrDefault (statusTable => statusTable.ID == statusId);
 	}
